@@ -16,8 +16,7 @@ for (int frame = 1; running; frame++) {
     var offset = (ScoreZone.Elect.transform.position - camera.transform.position) * (Screen.height / 2f / camera.orthographicSize);
     Input.mousePosition = new Vector3(Screen.width / 2f + offset.x, Screen.height / 2f + offset.y, 0);
     if (frame % 60 == 0) {
-        string player = Guy ? Guy.position.ToString() : "gone";
-        Console.WriteLine($"{Time.time:F0}s {(DayNightCycle.IsDay ? "day" : "night")} score {ScoreText.text} {HealthBar.sprite.name} player {player} high score {GameController.highscore}");
+        Console.WriteLine($"{Time.time:F0}s {(DayNightCycle.IsDay ? "day" : "night")} score {ScoreText.text} {HealthBar.sprite.name} player {(Guy ? Guy.position : "gone")} high score {GameController.highscore}");
     }
     if (frame == 60 * 20) { Quit.Quit(); }
 }

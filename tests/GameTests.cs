@@ -166,7 +166,7 @@ public class GameTests
         var second = Add<DayNightCycle>("Cycle");
         Frames(255);
         Assert.True(second == null && !DayNightCycle.IsDay && Light.intensity == 1);
-        Assert.Equal(new[] { false, false, false }, new[] { Firefly.GetComponent<Renderer>().enabled, Firefly.GetComponent<Snowflake>().enabled, Firefly.GetComponent<Rigidbody2D>().simulated });
+        Assert.False(Firefly.GetComponent<Renderer>().enabled || Firefly.GetComponent<Snowflake>().enabled || Firefly.GetComponent<Rigidbody2D>().simulated);
     }
 
     [Fact]

@@ -14,7 +14,7 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName)
         {
-            foreach (var g in Engine.objects.ToList()) { Object.Destroy(g); }
+            Engine.objects.ToList().ForEach(Object.Destroy);
             active = new Scene(sceneName);
             scenes[sceneName]();
         }

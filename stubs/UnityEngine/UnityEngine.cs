@@ -22,6 +22,7 @@ public class Object
         foreach (var c in original.components.Skip(1)) {
             var clone = (Component)c.MemberwiseClone();
             clone.gameObject = copy;
+            if (clone is MonoBehaviour m) { m.awoken = m.started = false; }
             copy.components.Add(clone);
         }
         copy.Wake();
@@ -31,7 +32,7 @@ public class Object
     public static void Destroy(Object obj)
     {
         if (obj is GameObject g) {
-            foreach (var c in g.components.ToList()) { Destroy(c); }
+            g.components.ToList().ForEach(Destroy);
             objects.Remove(g);
         }
         if (obj is Component component) {
@@ -249,7 +250,7 @@ public static class Engine
 
     static void Tell(Component self, string message, object arg)
     {
-        foreach (var m in self.gameObject.Behaviours) { m.Send(message, arg); }
+        self.gameObject.Behaviours.ForEach(m => m.Send(message, arg));
     }
 }
 
