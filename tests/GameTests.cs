@@ -125,7 +125,7 @@ public class GameTests
     }
 
     [Fact]
-    public void EscapePausesTheGameAndResumeOrEscapeRunsItOn()
+    public void EscapePausesTheGameAndResumeRunsItOn()
     {
         SceneManager.LoadScene("Game");
         Input.Press("escape");
@@ -218,7 +218,7 @@ public class GameTests
     }
 
     [Fact]
-    public void ProteinChainMovesItsHeadTowardANewTargetInsideItsBoundsEveryChangeRate()
+    public void ProteinChainMovesItsHeadTowardANewTargetInsideItsBounds()
     {
         var chain = Add<ProteinChain>("Chain");
         (chain.ChangeRate, chain.ValidPositions) = (1, new Rect(4, 4, 1, 1));
