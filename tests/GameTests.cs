@@ -77,13 +77,14 @@ public class GameTests
     [Theory]
     [InlineData(1000f, "health 3", 5f)]
     [InlineData(100000f, "health 2", 0f)]
+    [InlineData(1000f, "health 3", 0f)]
     public void ScoreZonePaysForASidewaysPassAndOnceItPaidEnoughHealsAndMoves(float minimum, string health, float x)
     {
         var player = Player(new Vector3(-0.95f, 0, 0));
         player.ForwardSpeed = player.TurnFactor = 0;
         var zone = Trigger<ScoreZone>("Zone", default);
         zone.MinimumScore = minimum;
-        var other = Trigger<ScoreZone>("Zone", new Vector3(5, 0, 0));
+        var other = x > 0 ? Trigger<ScoreZone>("Zone", new Vector3(x, 0, 0)) : null;
         Engine.Frame(0);
         player.Damage(Vector2.zero);
         player.GetComponent<Rigidbody2D>().velocity = new Vector2(3, 0);

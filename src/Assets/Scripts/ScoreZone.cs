@@ -52,7 +52,7 @@ public class ScoreZone : MonoBehaviour
         do {
             newloc = Locations[Random.Range(0, Locations.Count)];
         }
-        while (newloc == transform.position);
+        while (newloc == transform.position && Locations.Count > 1);
         transform.position = newloc;
     }
 }
