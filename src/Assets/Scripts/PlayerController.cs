@@ -38,7 +38,7 @@ public class PlayerController : MonoBehaviour
     {
         float Turn = AngleDifference() * TurnFactor;
         rb.AddTorque(Turn);
-        rb.AddRelativeForce((Vector2)(Vector2.up * ForwardSpeed));
+        rb.AddRelativeForce(Vector2.up * ForwardSpeed);
     }
 
     private float AngleDifference()
