@@ -41,8 +41,7 @@ public class ProteinChain : MonoBehaviour
         while (true) {
             yield return new WaitForSeconds(ChangeRate);
 
-            var TargetPos = new Vector3(Random.Range(ValidPositions.xMin, ValidPositions.xMax), Random.Range(ValidPositions.yMin, ValidPositions.yMax), 0);
-            TargetHeadPosition = TargetPos;
+            TargetHeadPosition = new Vector3(Random.Range(ValidPositions.xMin, ValidPositions.xMax), Random.Range(ValidPositions.yMin, ValidPositions.yMax), 0);
             TargetTangent = (new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 0)) * 2f;
         }
     }
