@@ -25,6 +25,5 @@ public class Crystal : MonoBehaviour
     {
         GameObject laser = Instantiate(Laser, SpawnPoint, Quaternion.Euler(0, 0, SpawnRotation));
         laser.GetComponent<CrystalLaser>().Origin = transform;
-        Rigidbody2D rb = laser.GetComponent<Rigidbody2D>();
     }
 }

@@ -26,7 +26,7 @@ public class FireSpewer : MonoBehaviour
             yield return new WaitForSeconds(Interval);
             currentangle += Angle;
             // spawn a fireball every interval
-            GameObject guy = Instantiate(Fireball, transform.position, Quaternion.Euler(0, 0, currentangle));
+            Instantiate(Fireball, transform.position, Quaternion.Euler(0, 0, currentangle));
         }
     }
 }
