@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class CollisionShouter : MonoBehaviour
 {
-    private void OnCollisionEnter2D(Collision2D fuck)
+    private void OnCollisionEnter2D(Collision2D collision)
     {
-        Debug.Log(fuck);
+        Debug.Log(collision);
     }
 }
