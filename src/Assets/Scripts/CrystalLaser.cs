@@ -4,13 +4,13 @@ public class CrystalLaser : Projectile
 {
     public Transform Origin;
 
-    private void OnTriggerEnter2D(Collider2D crystal)
+    private void OnTriggerEnter2D(Collider2D collider)
     {
-        if (crystal.transform == Origin) {
+        if (collider.transform == Origin) {
             return;
         }
 
-        var cr = crystal.GetComponent<Crystal>();
+        var cr = collider.GetComponent<Crystal>();
         if (cr != null) {
             cr.Receive(this);
         }
