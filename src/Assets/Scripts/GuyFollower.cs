@@ -10,7 +10,7 @@ public class GuyFollower : MonoBehaviour
             Destroy(this);
             return;
         }
-        var me = LittleGuy.position;
-        transform.position = new Vector3(me.x, me.y, transform.position.z);
+        var guyPos = LittleGuy.position;
+        transform.position = new Vector3(guyPos.x, guyPos.y, transform.position.z);
     }
 }
